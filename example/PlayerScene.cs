@@ -65,6 +65,7 @@ namespace Example
 
 			flatScreen = Make ("FlatScreen", null, typeof(MeshRenderer), typeof(BoxCollider), typeof(CoherentUIView));
 			flatScreen.layer = leftEyeLayer;
+			flatScreen.transform.localPosition = new Vector3 (0, 1, 10);
 			flatScreen.GetComponent<BoxCollider> ().size = new Vector3 (16, 8, 0.1f);
 			view = flatScreen.GetComponent<CoherentUIView> ();
 			var rightEye = Add<MeshRenderer> ("RightEyeScreen", flatScreen);
