@@ -192,8 +192,7 @@ public class YouTubeCursor : MonoBehaviour
 
 			newPosition = rayToCursor.GetPoint (uiObjectDistance);
 
-			// The scale falls with distance, e.g. 2.5 of a maxDistance of 5 gives 0.5, though
-			// newScale is never assigned to the transform.
+			// The scale falls with distance, e.g. 2.5 of a maxDistance of 5 gives 0.5.
 			newCursorScaleMultiplier = (uiObjectDistance / maxDistance);
 		}
 
@@ -230,6 +229,7 @@ public class YouTubeCursor : MonoBehaviour
 		//	LOOK AT CAMERA
 		Vector3 newScale = new Vector3 (standardScale, standardScale, standardScale);
 		newScale *= newCursorScaleMultiplier;
+		transform.localScale = newScale;
 
 		// Facing the camera keeps the sprite readable from any angle.
 		transform.LookAt(auxillaryCamera.transform);

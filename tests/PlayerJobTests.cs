@@ -144,11 +144,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void UnknownResolutionLogsAndSendsHd1080 ()
+		public void UnknownResolutionLogsAndSendsHd1080AndUnparsableKeeps1080 ()
 		{
 			controller.SetQuality ("1000");
 			Assert.Contains ("Problem setting qualiy", log.ToString ());
 			Assert.EndsWith (" hd1080", Events [^1]);
+			controller.SetQuality ("abc");
+			Assert.Equal ("SetQuality 1920 960 hd1080", Events [^1]);
+			Assert.Equal ((1920u, 960u), (scene.view.View.width, scene.view.View.height));
 		}
 
 		[Fact]
@@ -227,6 +230,7 @@ namespace Tests
 			scene.cursor.SetDistanceToUIObj (new UnityEngine.EventSystems.RaycastResult { gameObject = controller.controlsPanel, distance = 2.5f });
 			Frame ();
 			Near (new Vector3 (0, 1, 2.5f), scene.cursor.transform.position);
+			Near (2.5f / 12, scene.cursor.transform.localScale.x);
 			Input.SetAxis ("MouseXAlt", 1);
 			Frame ();
 			for (int i = 0; i < 3; i++) {

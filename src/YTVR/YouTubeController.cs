@@ -407,9 +407,10 @@ namespace YTVR
 		public void SetQuality (string resolutionStr)
 		{
 			uint resolution = 1080;
-			// On a parse failure TryParse sets resolution to 0, not the 1080 assigned above, so an
-			// unparseable string ends up as 0.
-			uint.TryParse (resolutionStr, out resolution);
+			// On a parse failure TryParse sets resolution to 0, so the 1080 is put back.
+			if (!uint.TryParse (resolutionStr, out resolution)) {
+				resolution = 1080;
+			}
 
 			//	Store it locally
 			currentResolution = resolution;
