@@ -33,7 +33,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class BoxCollider : Collider
@@ -64,7 +63,7 @@ namespace UnityEngine
 			hitInfo = default(RaycastHit);
 			bool found = false;
 			foreach (GameObject go in PlayerLoop.scene.Where (g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)) {
-				foreach (BoxCollider box in go.components.OfType<BoxCollider> ().Where (b => b.enabled)) {
+				foreach (BoxCollider box in go.components.OfType<BoxCollider> ()) {
 					Vector3 o = go.transform.InverseTransformPoint (ray.origin);
 					Vector3 d = go.transform.InverseTransformPoint (ray.origin + ray.direction) - o;
 					o = o - box.center;
@@ -185,11 +184,10 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		public Vector2 mainTextureOffset;
 		public Vector2 mainTextureScale = new Vector2 (1, 1);
 
-		public Material (Shader shader) { this.shader = shader; }
+		public Material (Shader shader) { }
 
 		public void CopyPropertiesFromMaterial (Material mat)
 		{
