@@ -133,7 +133,7 @@ public class YouTubeCursor : MonoBehaviour
 			if (xRotation != 0 ) {
 
 				Vector3 newRotationAngles = vrPlayerObj.transform.rotation.eulerAngles;
-				newRotationAngles.y -= xRotation;
+				newRotationAngles.y += xRotation;
 
 
 				Quaternion newRotation = Quaternion.Euler (newRotationAngles);

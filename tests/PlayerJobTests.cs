@@ -25,6 +25,12 @@ namespace Tests
 			Frame ("Fire2");
 			Assert.True (YouTubeController.uiActive);
 			Assert.True (controller.searchPanel.activeSelf && controller.sliderPanel.activeSelf && controller.youTubeCursor.activeSelf);
+			var hidden = new Example.PlayerScene ("http://localhost:1/").controller;
+			hidden.startUIActive = false;
+			Frame ();
+			Assert.False (YouTubeController.uiActive || hidden.controlsPanel.activeSelf);
+			Frame ("Fire2");
+			Assert.True (YouTubeController.uiActive && hidden.controlsPanel.activeSelf);
 		}
 
 		[Fact]
@@ -33,7 +39,7 @@ namespace Tests
 			Turn (90);
 			Frame ("Recenter");
 			Near (new Vector3 (5, 0, 0), controller.container.transform.position);
-			Near (new Vector3 (5, -1, 0).normalized, controller.container.transform.forward);
+			Near (new Vector3 (1, 0, 0), controller.container.transform.forward);
 			Near (new Vector3 (10, 1, 0), scene.flatScreen.transform.position);
 			Turn (180);
 			Frame ("Fire2");
@@ -238,7 +244,7 @@ namespace Tests
 				Frame ();
 			}
 			Assert.False (scene.cursor.isCentered);
-			Assert.InRange (scene.player.transform.rotation.eulerAngles.y, 300f, 359.9f);
+			Assert.InRange (scene.player.transform.rotation.eulerAngles.y, 0.1f, 60f);
 		}
 
 		[Fact]

@@ -166,7 +166,7 @@ namespace YTVR
 			//	make sure the UI starts in the correct state
 			if (!startUIActive) {
 				uiActive = false;
-				this.gameObject.SetActive (false);
+				DeactivateUI ();
 			}
 
 			//	Setup CoherentUI Bindings
@@ -240,9 +240,8 @@ namespace YTVR
 			}
 
 
-			// Space also toggles play while typing, since only the recenter check looks at
-			// isInputFieldActive.
-			if (Input.GetKeyDown ("space")) {
+			// Like recenter, space does not toggle play while an input field is active.
+			if (Input.GetKeyDown ("space") && isInputFieldActive == false) {
 				PlayToggle ();
 			}
 
@@ -333,8 +332,9 @@ namespace YTVR
 
 			// Container Rotation Y
 			Vector3 newRotation = (container.transform.position - worldCamera.transform.position);
-			// Yaw is taken from the camera towards the container, so the UI turns its back to the
-			// viewer along the flattened forward.
+			newRotation.y = 0;
+			// Only the yaw is taken from the camera towards the container, so the UI turns its back
+			// to the viewer along the flattened forward.
 			container.transform.rotation = Quaternion.LookRotation (newRotation);
 
 			//	Cinema Screen
@@ -486,8 +486,7 @@ namespace YTVR
 			//	this checks the passed in levels and the highest 
 			string highestValue = string.Empty;
 
-			// Indexes levels without a length check, so an empty array throws.
-			if (levels[0] == "highres") {
+			if (levels.Length > 1 && levels[0] == "highres") {
 					highestValue = levels[1];
 			}
 		}
@@ -586,8 +585,9 @@ namespace YTVR
 			//	Set the value on the slider
 			seekerSlider.value = (float)(currentPlayTime.TotalSeconds / currentVideo.duration.TotalSeconds);
 
-			// The mm:ss format wraps at one hour, so 1:05:00 is shown as 05:00.
-			timeText.text = new System.DateTime (currentPlayTime.Ticks).ToString ("mm:ss") + "/" + new System.DateTime (currentVideo.duration.Ticks).ToString ("mm:ss");
+			// Videos of an hour or more show hours too, e.g. 1:05:00.
+			string timeFormat = currentVideo.duration.TotalHours >= 1 ? "H:mm:ss" : "mm:ss";
+			timeText.text = new System.DateTime (currentPlayTime.Ticks).ToString (timeFormat) + "/" + new System.DateTime (currentVideo.duration.Ticks).ToString (timeFormat);
 
 
 		}

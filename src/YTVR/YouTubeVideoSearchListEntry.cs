@@ -76,6 +76,8 @@ namespace YTVR
             {
                 Debug.Log("WWW Error: " + www.error);
             }
+
+            www.Dispose();
         }
 
 

@@ -230,7 +230,7 @@ namespace UnityEngine
 
 	/// <summary>A real HTTP GET; the coroutine that yields it resumes the next frame, when the
 	/// properties wait for the answer.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient ();
 		readonly Task<(byte[] bytes, string error)> answer;
@@ -252,6 +252,9 @@ namespace UnityEngine
 		public byte[] bytes { get { return answer.Result.bytes; } }
 		public string text { get { return Encoding.UTF8.GetString (bytes); } }
 		public string error { get { return answer.Result.error; } }
+
+		/// <summary>The answer is read whole, so there is nothing left to release.</summary>
+		public void Dispose () { }
 	}
 
 	public static class JsonUtility
