@@ -426,7 +426,7 @@ namespace YTVR
 			if (isExtraWide) {
 				// Extra wide divides by 1.125 to turn 16:9 into 18:9; 1080 yields 960, so the view
 				// is 1920x960.
-				width = (uint)((float)resolution / aspectModifier);
+				width = (uint)(resolution / aspectModifier);
 			}
 			// Resize receives height first, so the larger derived value is passed as the first
 			// argument.
@@ -520,7 +520,7 @@ namespace YTVR
 				isExtraWide = true;
 				aspectButtonImage.sprite = normalSprite;
 
-				width = (uint)((float)currentResolution / aspectModifier);
+				width = (uint)(currentResolution / aspectModifier);
 			}
 
 			coherentView.View.Resize (height, width);

@@ -103,7 +103,7 @@ namespace YTVR
                 float unitHeight = (heightPerListEntry + paddingPerListEntry);
                 // Adds one extra entry height of slack. With the defaults and 5 videos, 120 +
                 // 130*5 = 770.
-                float listHeight = (heightPerListEntry + (unitHeight * (float)experiencesList.Count));
+                float listHeight = (heightPerListEntry + (unitHeight * experiencesList.Count));
 
                 contentRect.sizeDelta = new Vector2(1000f, listHeight);
 
