@@ -132,6 +132,8 @@ namespace Tests
 			Near (0.25f, controller.seekerSlider.value);
 			Assert.Equal ("01:15/05:00", controller.timeText.text);
 			Near (0.5f, controller.amountLoadedObj.transform.localScale.x);
+			Video (3900, 75);
+			Assert.Equal ("0:01:15/1:05:00", controller.timeText.text);
 		}
 
 		[Fact]
@@ -145,6 +147,7 @@ namespace Tests
 			Assert.Equal (YouTubeController.StereoMode.UnderOver, controller.stereoMode);
 			Near (0.5f, controller.rightEyeRenderer.material.mainTextureOffset.y);
 			scene.view.View.Call ("SetAvailableQualityLevels", "highres", "hd1080");
+			scene.view.View.Call ("SetAvailableQualityLevels", "highres");
 			scene.view.View.Call ("QualityLevelChanged", "hd720");
 			Assert.Equal ("hd720", scene.quality.currentQualityText.text);
 		}
@@ -268,6 +271,8 @@ namespace Tests
 			Turn (90);
 			Frame ("Recenter");
 			Near (Vector3.zero, controller.container.transform.position);
+			Frame ("space");
+			Assert.DoesNotContain ("PauseVideo", Events);
 			Frame ("Fire2");
 			Assert.False (controller.keyboardObj.activeSelf);
 			Assert.True (YouTubeController.uiActive && controller.controlsPanel.activeSelf);
